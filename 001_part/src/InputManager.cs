@@ -1,5 +1,19 @@
 using UnityEngine;
 
+public enum Player
+{
+    None,
+    Player1,
+    Player2
+}
+
+public enum InputMethod
+{
+    None,
+    KeyBoard,
+    Controller
+}
+
 /// <summary>
 /// Base class for per-player input. Subclasses set playerType and inputMethod, then call GetInput
 /// each frame to fill the button and axis fields below.

@@ -1,6 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum Axis
+{
+    XAxis = 0,
+    YAxis = 1,
+    ControlPad,
+    None
+}
+
 /// <summary>
 /// Base for cursor-driven menus: the children of this transform are the options, indexed by
 /// selectedButton, and any player on controller or keyboard can move or confirm.
@@ -220,7 +228,7 @@ public class MenuBase : InputManager
     /// </summary>
     protected bool CheckAButtonDown(Player player, InputMethod method)
     {
-        if (method == InputMethod.NONE) { return false; }
+        if (method == InputMethod.None) { return false; }
 
         switch (player)
         {
@@ -276,7 +284,7 @@ public class MenuBase : InputManager
 
     protected bool CheckBButtonDown(Player player, InputMethod method)
     {
-        if (method == InputMethod.NONE) { return false; }
+        if (method == InputMethod.None) { return false; }
 
         switch (player)
         {
@@ -333,7 +341,7 @@ public class MenuBase : InputManager
 
     protected bool CheckStartButtonDown(Player player, InputMethod method)
     {
-        if (method == InputMethod.NONE) { return false; }
+        if (method == InputMethod.None) { return false; }
 
         switch (player)
         {

@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum ObjectRegulations
+{
+    None,
+    PlayersOnly,
+    ObjectsOnly,
+    All
+}
+
 /// <summary>
 /// Druckplatten Logik
 /// </summary>
