@@ -96,7 +96,7 @@ namespace UnityEngine
 
         void Set(string name, object value, object old)
         {
-            bool changed = !parameters.ContainsKey(name) || !old.Equals(value);
+            bool changed = !old.Equals(value);
             parameters[name] = value;
             if (!changed) return;
             foreach (ClipEvent e in events.Where(e => e.parameter == name && e.value.Equals(value)))
