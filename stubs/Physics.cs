@@ -112,6 +112,13 @@ namespace UnityEngine
             return best != float.MaxValue;
         }
 
+        static float Volume(Bounds a, Bounds b)
+        {
+            float v = 1;
+            for (int i = 0; i < 3; i++) v *= Math.Max(0, Math.Min(a.max[i], b.max[i]) - Math.Max(a.min[i], b.min[i]));
+            return v;
+        }
+
         static bool Overlap(Bounds a, Bounds b, float margin)
         {
             for (int i = 0; i < 3; i++)
@@ -131,7 +138,8 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
                 foreach (Collider own in body.GetComponents<Collider>().Where(c => !c.isTrigger && c.enabled))
-                    foreach (Collider other in statics)
+                    // the deepest overlap first, so that a seam between two boxes does not stop a body
+                    foreach (Collider other in statics.OrderByDescending(c => Volume(own.bounds, c.bounds)).ToList())
                     {
                         Bounds a = own.bounds, b = other.bounds;
                         if (!Overlap(a, b, -1e-6f)) continue;

@@ -168,7 +168,6 @@ public class MenuTests : Play
     [Fact]
     public void PlayShowsTheControlsAndAStartsTheLevelAfterTheShowTime()
     {
-        SceneManager.RegisterScene("Level 4", () => new GameObject("Level"));
         JoinBoth();
         Run("E", "");
         Assert.True(Shown("Controls Screen"));
