@@ -44,3 +44,14 @@ public abstract class LevelPlay : Play
         Run("", "20 W D", "10", "E", "30");
     }
 }
+
+public static class Throws
+{
+    /// <summary>Launches a vase from above a spot, as a throw that arrives there would.</summary>
+    public static void Onto(GameObject vase, Vector3 spot)
+    {
+        vase.transform.position = spot + new Vector3(0, 2, 0);
+        vase.GetComponent<ThrowingEffect>().IsMidAir = true;
+        vase.GetComponent<ThrowingEffect>().SetThrowingValues(new Vector3(0, -3, 0));
+    }
+}

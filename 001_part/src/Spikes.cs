@@ -58,7 +58,7 @@ public class Spikes : MonoBehaviour
 
         if(canDealDamage == true)
         {
-            other.GetComponent<Health>().TakeDamage(damage, other.gameObject.transform.position);
+            other.GetComponent<Health>().TakeDamage(damage, gameObject.transform.position);
         }
     }
 
@@ -79,7 +79,7 @@ public class Spikes : MonoBehaviour
 
         if (canDealDamage == true)
         {
-            other.GetComponent<Health>().TakeDamage(damage, other.gameObject.transform.position);
+            other.GetComponent<Health>().TakeDamage(damage, gameObject.transform.position);
         }
     }
 
