@@ -223,7 +223,7 @@ public class MenuBase : InputManager
 
     /// <summary>
     /// Per-player edge detection with its own state, separate from the combined check, so mixing
-    /// both overloads on one press can report it twice. InputMethod.NONE returns false without
+    /// both overloads on one press can report it twice. InputMethod.None returns false without
     /// touching the stored state.
     /// </summary>
     protected bool CheckAButtonDown(Player player, InputMethod method)
