@@ -50,7 +50,7 @@ public static class Host
             return "";
         }
 
-        int frames = 1;
+        int frames;
         if (int.TryParse(tokens[0], out frames)) tokens = tokens.Skip(1).ToArray();
         else frames = 1;
         Hold(tokens, true);

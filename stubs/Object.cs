@@ -384,9 +384,7 @@ namespace UnityEngine
             else { c.resumeFrame = frameCount + 1; routines.Add(c); }
         }
 
-        internal static void DestroyPending() { DestroyDue(); }
-
-        static void DestroyDue()
+        internal static void DestroyDue()
         {
             List<Object> due = toDestroy.ToList();
             toDestroy.Clear();
@@ -468,16 +466,9 @@ namespace UnityEngine
         internal static GameObject Copy(GameObject original, Transform parent)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            bool wasBuilding = building;
-            building = true;
-            GameObject copy;
-            try
-            {
-                copy = CopyTree(original, parent, map);
-                foreach (var pair in map.ToList())
-                    if (pair.Key is MonoBehaviour) CopyFields((MonoBehaviour)pair.Key, (MonoBehaviour)pair.Value, map);
-            }
-            finally { building = wasBuilding; }
+            GameObject copy = CopyTree(original, parent, map);
+            foreach (var pair in map.ToList())
+                if (pair.Key is MonoBehaviour) CopyFields((MonoBehaviour)pair.Key, (MonoBehaviour)pair.Value, map);
             return copy;
         }
 

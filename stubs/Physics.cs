@@ -131,8 +131,10 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             List<Collider> colliders = Colliders();
-            List<Collider> statics = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() == null).ToList();
-            foreach (Rigidbody body in colliders.Select(c => c.GetComponent<Rigidbody>()).Where(r => r != null).Distinct().ToList())
+            HashSet<Collider> live = new HashSet<Collider>(colliders);
+            HashSet<Collider> withBody = new HashSet<Collider>(colliders.Where(c => c.GetComponent<Rigidbody>() != null));
+            List<Collider> statics = colliders.Where(c => !c.isTrigger && !withBody.Contains(c)).ToList();
+            foreach (Rigidbody body in withBody.Select(c => c.GetComponent<Rigidbody>()).Distinct().ToList())
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
@@ -166,14 +168,14 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject) continue;
-                    if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
+                    if (!withBody.Contains(a) && !withBody.Contains(b)) continue;
                     if (Overlap(a.bounds, b.bounds, 0.01f)) now[(a, b)] = a.isTrigger || b.isTrigger;
                 }
 
             foreach (var pair in contacts.ToList())
             {
                 bool trigger;
-                bool alive = pair.Key.Item1 && pair.Key.Item2 && colliders.Contains(pair.Key.Item1) && colliders.Contains(pair.Key.Item2);
+                bool alive = live.Contains(pair.Key.Item1) && live.Contains(pair.Key.Item2);
                 if (alive && (!now.TryGetValue(pair.Key, out trigger) || trigger != pair.Value))
                     Send(pair.Key, pair.Value ? "OnTriggerExit" : "OnCollisionExit", pair.Value);
             }

@@ -83,7 +83,7 @@ namespace UnityEngine.SceneManagement
             if (op.mode == LoadSceneMode.Single)
             {
                 foreach (GameObject o in Engine.objects.Where(o => o.transform.parent == null).ToList()) Object.Destroy(o);
-                Engine.DestroyPending();
+                Engine.DestroyDue();
                 active = op.scene;
             }
             op.isDone = true;

@@ -72,17 +72,3 @@ public abstract class Play
         return output.ToString();
     }
 }
-
-public static class Inspector
-{
-    /// <summary>Sets a serialized field, as a change in the inspector would.</summary>
-    public static void Set(object target, string name, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new System.MissingMemberException(name);
-    }
-}

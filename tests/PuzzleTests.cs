@@ -25,7 +25,7 @@ public class PuzzleTests : LevelPlay
     [InlineData(ObjectRegulations.All, true, true)]
     public void PlateCountsByItsRule(ObjectRegulations rule, bool byPlayer, bool byVase)
     {
-        Inspector.Set(Get<PressurePlate>("Pressure Plate"), "objectsAllowed", rule);
+        Scenes.Set(Get<PressurePlate>("Pressure Plate"), "objectsAllowed", rule);
         Run("");
         p1.transform.position = new Vector3(6, 1.1f, 0);
         Run("10");
