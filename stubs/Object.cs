@@ -265,6 +265,7 @@ namespace UnityEngine
             set { localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
         }
 
+        public Vector3 TransformPoint(Vector3 point) { return position + rotation * point; }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }

@@ -81,20 +81,38 @@ public class PuzzleTests : LevelPlay
     }
 
     [Fact]
-    public void PlatformTravelsWaitsReturnsAndCarriesItsRider()
+    public void PlatformTravelsWaitsReturnsAndCarriesItsRiders()
     {
         Run("");
+        p1.transform.position = new Vector3(21, 1.05f, 0);
         p2.transform.position = new Vector3(21, 1.05f, -2);
         Get<MovingPlatform>("Moving Platform").SetActivisionState(true);
         Run("105");
         Transform platform = Find("Moving Platform").transform;
         Assert.Equal(23, platform.position.x, 2);
+        Assert.Equal(23, p1.transform.position.x, 1);
         Assert.Equal(23, p2.transform.position.x, 1);
         Run("40");
         Assert.Equal(23, platform.position.x, 2);
         Run("150");
         Assert.Equal(21, platform.position.x, 2);
+        Assert.Equal(21, p1.transform.position.x, 1);
         Assert.Equal(21, p2.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void PlatformReachesItsLocalTargetUnderATurnedParentAndReturns()
+    {
+        GameObject holder = new GameObject("Turned Holder");
+        holder.transform.position = new Vector3(10, 0, 0);
+        holder.transform.rotation = Quaternion.Euler(0, 90, 0);
+        GameObject platform = new GameObject("Turned Platform");
+        platform.transform.SetParent(holder.transform, false);
+        Scenes.Set(platform.AddComponent<MovingPlatform>(), "newPosition", new Vector3(2, 0, 0));
+        Run("160");
+        Assert.True((platform.transform.localPosition - new Vector3(2, 0, 0)).magnitude < 0.01f);
+        Run("210");
+        Assert.True(platform.transform.localPosition.magnitude < 0.01f);
     }
 
     [Fact]

@@ -137,10 +137,9 @@ public class MovingPlatform : MonoBehaviour
                 // Berechnung anhand von eingegebenem Punkt
                 else if (newPosition != Vector3.zero)
                 {
-                    // Converts the local target to world space by adding its local offset to the
-                    // start. Example: local start (0,0,0), newPosition (0,2,0), world start
-                    // (5,0,0) gives target (5,2,0).
-                    target = (newPosition - originalLocalPosition) + originalPosition;
+                    // Converts the local target to world space through the parent, so its
+                    // rotation and scale apply; without a parent local space is world space.
+                    target = gameObject.transform.parent != null ? gameObject.transform.parent.TransformPoint(newPosition) : newPosition;
                 }
                 // Falls keine Berechnung zutrifft
                 else
@@ -150,6 +149,7 @@ public class MovingPlatform : MonoBehaviour
 
                 // Berechnen der Differenz
                 difference = target - gameObject.transform.position;
+                helperVelocity = currentVelocity;
 
                 // Bewegt Model durch eine sanfte Animation
                 gameObject.transform.position = Vector3.SmoothDamp(
@@ -161,12 +161,13 @@ public class MovingPlatform : MonoBehaviour
                 // Funktioniert dank ObjectMover Skript
                 for (int i = 0; i < gameObjects.Count; i++)
                 {
-                    // Riders share one helper velocity and receive the same difference as the
-                    // platform, so they travel with it.
+                    // Each rider starts from the platform's velocity before this step and receives
+                    // the same difference, so it moves exactly as far as the platform.
+                    Vector3 riderVelocity = helperVelocity;
                     gameObjects[i].transform.position = Vector3.SmoothDamp(
                         gameObjects[i].transform.position,
                         gameObjects[i].transform.position + (difference),
-                        ref helperVelocity, travelTime - timer);
+                        ref riderVelocity, travelTime - timer);
                 }
             }
             // Falls sich die Plattform auf der Zielposition befindet
@@ -174,6 +175,7 @@ public class MovingPlatform : MonoBehaviour
             {
 
                 Vector3 difference = originalPosition - gameObject.transform.position;
+                helperVelocity = currentVelocity;
 
                 gameObject.transform.position = Vector3.SmoothDamp(
                     gameObject.transform.position,
@@ -183,10 +185,11 @@ public class MovingPlatform : MonoBehaviour
 
                 for (int i = 0; i < gameObjects.Count; i++)
                 {
+                    Vector3 riderVelocity = helperVelocity;
                     gameObjects[i].transform.position = Vector3.SmoothDamp(
                         gameObjects[i].transform.position,
                         gameObjects[i].transform.position + (difference),
-                        ref helperVelocity, travelTime - timer);
+                        ref riderVelocity, travelTime - timer);
                 }
             }
 
