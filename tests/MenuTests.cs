@@ -176,6 +176,16 @@ public class MenuTests : Play
         Run("60", "5 RightControl");
         Assert.Equal("Level 4", ActiveScene);
     }
+
+    [Fact]
+    public void WithoutAMenuManagerTheControlsStillPreload()
+    {
+        PreloadChosenLevel preload = new GameObject("Bare Preload").AddComponent<PreloadChosenLevel>();
+        Run("");
+        preload.LoadControls();
+        Run("");
+        Assert.True(Shown("Controls Screen"));
+    }
 }
 
 public class StoryTests : Play

@@ -48,7 +48,7 @@ public class PreloadChosenLevel : InputManager
 
 	private void PreloadScenes()
 	{
-		if (GetMainMenu().GetComponent<MainMenu>() != null)
+		if (GetMainMenu() != null && GetMainMenu().GetComponent<MainMenu>() != null)
 		{
 			nextScene = GetMainMenu().GetComponent<MainMenu>().Level;
 		}
