@@ -42,8 +42,9 @@ public class ScreenshotRotator : UnityEngine.MonoBehaviour
         tex.Apply();
         var bytes = tex.EncodeToPNG();
         UnityEngine.Object.Destroy(tex);
-        // Writes to an Exported folder beside the data folder; the folder is not created here.
+        // Writes to an Exported folder beside the data folder, which is created when missing.
         var path = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(UnityEngine.Application.dataPath, "/../Exported/"), name), ".png");
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
         System.IO.File.WriteAllBytes(path, bytes);
     }
     public void Main()
