@@ -113,6 +113,9 @@ public class GameTests : LevelPlay
         Assert.Equal(1, ambient.volume, 3);
         Run("T", "20 A", "T", "");
         Assert.Equal(0.8f, ambient.volume, 3);
+        Get<AmbientSound>("Camera Rig").ReduceAudioOverTime(1, 0.5f);
+        Run("60");
+        Assert.Equal(0.4f, ambient.volume, 3);
     }
 
     [Fact]

@@ -25,8 +25,9 @@ public class AmbientSound : MonoBehaviour {
                 // soundVolume 0.8, the volume is 0.8 × 0.75 = 0.6.
                 source.volume = VolumeOptions.soundVolume * (startMultiplier + (endMultiplier - startMultiplier) * (timeSpan / maxTimeSpan));
             } else {
-                // When no fade is running, the volume follows the user's setting every frame.
-                source.volume = VolumeOptions.soundVolume;
+                // When no fade is running, the volume follows the user's setting every frame, at
+                // the multiplier the last fade ended on.
+                source.volume = VolumeOptions.soundVolume * endMultiplier;
             }
         }
     }
