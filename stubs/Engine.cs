@@ -39,7 +39,12 @@ namespace UnityEngine
     {
         public static int width { get { return 640; } }
         public static int height { get { return 360; } }
-        public static bool fullScreen { get; set; } = true;
+        static bool current = true, requested = true;
+
+        /// <summary>A change takes effect when the frame ends, as in Unity.</summary>
+        public static bool fullScreen { get { return current; } set { requested = value; } }
+
+        internal static void ApplyMode() { current = requested; }
     }
 
     public static class QualitySettings

@@ -321,6 +321,7 @@ namespace UnityEngine
             Physics.contacts.Clear();
             SceneManager.Clear();
             Screen.fullScreen = true;
+            Screen.ApplyMode();
             QualitySettings.SetQualityLevel(QualitySettings.names.Length - 1);
             Application.quitRequested = false;
         }
@@ -366,6 +367,7 @@ namespace UnityEngine
             foreach (Coroutine c in ending) Step(c);
 
             DestroyDue();
+            Screen.ApplyMode();
         }
 
         static List<MonoBehaviour> Behaviours()

@@ -126,10 +126,13 @@ public class MenuTests : Play
     public void FullscreenTogglesAndBackOrBReturns()
     {
         OpenOptions();
+        Assert.True(Highlighted("On"));
         Run("5 S", "", "5 S", "", "5 S", "", "E");
         Assert.False(Screen.fullScreen);
+        Assert.False(Highlighted("On"));
         Run("", "E");
         Assert.True(Screen.fullScreen);
+        Assert.True(Highlighted("On"));
         Run("5 S", "", "E", "30");
         Assert.True(Shown("MainMenu"));
         Run("5 DownArrow", "20", "E", "30", "Q", "30");

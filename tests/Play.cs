@@ -54,7 +54,7 @@ public abstract class Play
 
     protected static bool Highlighted(string name)
     {
-        return TextColor(name).b > 1;
+        return TextColor(name) == new Color(0, 140f / 255f, 1);
     }
 
     protected static string ActiveScene

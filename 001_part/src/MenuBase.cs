@@ -141,9 +141,7 @@ public class MenuBase : InputManager
             }
             if (child.GetComponent<Text>() != null)
             {
-                // Color takes 0-1 components, so 140 and 255 both clamp to 1 and the result is
-                // cyan, not the 0/140/255 that the numbers suggest.
-                child.GetComponent<Text>().color = new Color(0, 140, 255);
+                child.GetComponent<Text>().color = new Color(0, 140f / 255f, 255f / 255f);
             }
         }
     }

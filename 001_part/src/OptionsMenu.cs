@@ -13,9 +13,9 @@ public class OptionsMenu : MenuBase
     // Use this for initialization
     void Start ()
 	{
-        // Child 4's own children are lit to show the current fullscreen state rather than the
+        // Child 3's own children are lit to show the current fullscreen state rather than the
         // cursor.
-        HighlightChildrenInChild(transform.GetChild(4));
+        HighlightChildrenInChild(transform.GetChild(3), Screen.fullScreen);
     }
 	
 	// Update is called once per frame
@@ -47,10 +47,10 @@ public class OptionsMenu : MenuBase
         switch (selectedButton)
         {
             case 3:
+                // Screen.fullScreen changes only when the frame ends, so the indicator is drawn
+                // with the new state before toggling.
+                HighlightChildrenInChild(transform.GetChild(3), !Screen.fullScreen);
                 SwitchWindowed();
-                // Screen.fullScreen reflects the request at once, so the indicator is redrawn
-                // right after toggling.
-                HighlightChildrenInChild(transform.GetChild(4));
                 break;
             case 4:
                 LoadMenu(MenuType.MainMenu, true, true, hasAnimation);
@@ -65,7 +65,7 @@ public class OptionsMenu : MenuBase
         Screen.fullScreen = !Screen.fullScreen;
     }
 
-    private void HighlightChildrenInChild(Transform child)
+    private void HighlightChildrenInChild(Transform child, bool fullScreen)
     {
         GameObject obj;
 
@@ -73,7 +73,7 @@ public class OptionsMenu : MenuBase
         {
             obj = child.GetChild(i).gameObject;
 
-            if (Screen.fullScreen)
+            if (fullScreen)
             {
                 if (obj.GetComponent<Image>() != null && obj.GetComponent<SpriteChanger>() != null)
                 {
@@ -81,7 +81,7 @@ public class OptionsMenu : MenuBase
                 }
                 if (obj.GetComponent<Text>() != null)
                 {
-                    obj.GetComponent<Text>().color = new Color(0, 140, 255);
+                    obj.GetComponent<Text>().color = new Color(0, 140f / 255f, 255f / 255f);
                 }
             }
             else

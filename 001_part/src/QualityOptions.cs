@@ -134,7 +134,7 @@ public class QualityOptions : OptionBase
                 }
                 if (child.GetComponent<Text>() != null)
                 {
-                    child.GetComponent<Text>().color = new Color(0, 140, 255);
+                    child.GetComponent<Text>().color = new Color(0, 140f / 255f, 255f / 255f);
                 }
             }
         }
