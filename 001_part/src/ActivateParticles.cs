@@ -59,7 +59,7 @@ public class ActivateParticles : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroyed slots read as null on the next frame, so a later CreateNewParticles refills them.
+    /// Slots are cleared at once, so a CreateNewParticles in the same frame refills them.
     /// </summary>
     public void DestroyInstanciatedParticles()
     {
@@ -68,6 +68,7 @@ public class ActivateParticles : MonoBehaviour
             if (instantiatedParticles[n] != null)
             {
                 Destroy(instantiatedParticles[n]);
+                instantiatedParticles[n] = null;
             }
         }
     }

@@ -48,8 +48,7 @@ public class ExplodingObjectThrowingEffect : ObjectThrowingEffect
             StartRespawn();
         }
 
-        // Deactivated rather than destroyed as in the base class, so a delayed Invoke of
-        // ExplodeObject can still reach this object.
+        // Deactivated rather than destroyed as in the base class.
         gameObject.SetActive(false);
 
     }
@@ -76,6 +75,8 @@ public class ExplodingObjectThrowingEffect : ObjectThrowingEffect
 
     private void ExplodeObject()
     {
+        // A vase explodes once: a delayed explosion still pending is dropped.
+        CancelInvoke("ExplodeObject");
 
         // The zone is placed and enabled before the vase is disabled, so it takes the vase's last
         // position.

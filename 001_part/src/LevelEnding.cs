@@ -14,11 +14,12 @@ public class LevelEnding : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // The name test lets an object through even without a Movement component. In that case the
-        // next line dereferences a null Movement.
+        // The name test lets an object through even without a Movement component, which then has
+        // no InEnd to set.
         if (other.name.Contains("Player") || other.GetComponent<Movement>() != null)
         {
-            other.GetComponent<Movement>().InEnd = true;
+            if (other.GetComponent<Movement>() != null)
+                other.GetComponent<Movement>().InEnd = true;
 
             // GetChild(0) requires at least one child, otherwise Unity throws.
             if (gameObject.transform.GetChild(0).GetComponent<PreloadLevel>() != null)
@@ -55,7 +56,8 @@ public class LevelEnding : MonoBehaviour
     {
         if (other.name.Contains("Player") || other.GetComponent<Movement>() != null)
         {
-            other.GetComponent<Movement>().InEnd = false;
+            if (other.GetComponent<Movement>() != null)
+                other.GetComponent<Movement>().InEnd = false;
 
             if (gameObject.transform.GetChild(0).GetComponent<PreloadLevel>() != null)
             {

@@ -175,13 +175,12 @@ public class Picking : InputManager
                     break;
             }
 
-            // Each pass restarts from the launch velocity and its own start point.
+            // Each pass restarts from the launch velocity and its own start point, with no hit.
+            hitObject = null;
             newPos = velocity;
             oldPosition = Vector3.zero;
             predictPos = position;
-            // Stops once the path drops below y = 0 or something is hit. Because hitObject is
-            // never cleared after a real hit, the later passes do not step at all once any pass
-            // has hit.
+            // Stops once the path drops below y = 0 or something is hit.
             while ((predictPos.y) >= 0 && hitObject == null)
             {
                 // Gravity is applied before moving, e.g. with height 5 the first step moves up (5
