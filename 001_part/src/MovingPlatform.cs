@@ -27,8 +27,6 @@ public class MovingPlatform : MonoBehaviour
 
     private Vector3 originalPosition;
 
-    private Vector3 originalLocalPosition;
-
     private Vector3 currentVelocity;
 
     private Vector3 helperVelocity;
@@ -224,7 +222,5 @@ public class MovingPlatform : MonoBehaviour
     {
         // Captured in Awake, before any system can start the platform moving.
         originalPosition = gameObject.transform.position;
-
-        originalLocalPosition = gameObject.transform.localPosition;
     }
 }
