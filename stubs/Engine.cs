@@ -290,12 +290,3 @@ namespace UnityEngine.UI
         public Color color { get; set; } = new Color(50f / 255f, 50f / 255f, 50f / 255f);
     }
 }
-
-namespace Boo.Lang.Runtime
-{
-    /// <summary>Stand-in for Boo's runtime: the one operator that the scripts call.</summary>
-    public static class RuntimeServices
-    {
-        public static string op_Addition(object left, object right) { return string.Concat(left, right); }
-    }
-}

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using System.IO;
 using System.Collections;
@@ -14,20 +13,18 @@ public class ScreenshotRotator : UnityEngine.MonoBehaviour
     }
     public IEnumerator Start()
     {
+        int i = 0;
+        // Integer division: with rotation 45 this gives 8 shots, named _0 to _7; a rotation of
+        // zero throws DivideByZeroException, and values not dividing 360 leave part of the
+        // circle uncovered.
+        while (i < 360/rotation)
         {
-            int i = 0;
-            // Integer division: with rotation 45 this gives 8 shots, named _0 to _7; a rotation of
-            // zero throws DivideByZeroException, and values not dividing 360 leave part of the
-            // circle uncovered.
-            while (i < 360/rotation)
-            {
-                StartCoroutine(this.capturePNG(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)this.exportObject).name, "_"), i)));
-                // Waiting for end of frame lets the capture started above, which also waits for
-                // end of frame, read this frame before the object turns for the next step.
-                yield return new UnityEngine.WaitForEndOfFrame();
-                base.transform.Rotate(UnityEngine.Vector3.up*rotation);
-                i++;
-            }
+            StartCoroutine(this.capturePNG(this.exportObject.name + "_" + i));
+            // Waiting for end of frame lets the capture started above, which also waits for
+            // end of frame, read this frame before the object turns for the next step.
+            yield return new UnityEngine.WaitForEndOfFrame();
+            base.transform.Rotate(UnityEngine.Vector3.up*rotation);
+            i++;
         }
         print("All done!");
     }
@@ -43,11 +40,8 @@ public class ScreenshotRotator : UnityEngine.MonoBehaviour
         var bytes = tex.EncodeToPNG();
         UnityEngine.Object.Destroy(tex);
         // Writes to an Exported folder beside the data folder, which is created when missing.
-        var path = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(UnityEngine.Application.dataPath, "/../Exported/"), name), ".png");
+        var path = UnityEngine.Application.dataPath + "/../Exported/" + name + ".png";
         System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
         System.IO.File.WriteAllBytes(path, bytes);
-    }
-    public void Main()
-    {
     }
 }
