@@ -156,10 +156,6 @@ public class MenuBase : InputManager
         {
             GetComponentInParent<MenuManager>().LoadMenu(type, playTransitionSound, playClickingSound, playAnimation);
         }
-        else if (GetComponentInParent<MenuManager>() != null)
-        {
-            GetComponentInParent<MenuManager>().LoadMenu(type, playTransitionSound, playClickingSound, playAnimation);
-        }
     }
 
     /// <summary>

@@ -432,21 +432,21 @@ public class Movement : InputManager
                 {
                     return new Vector2(xAxis, yAxis).normalized;
                 }
-                return new Vector3(0, 0);
+                return Vector2.zero;
 
             case InputMethod.Controller:
                 if ((new Vector2(xAxis, yAxis)).magnitude > 0.1f)
                 {
                     return new Vector2(xAxis, yAxis);
                 }
-                return new Vector3(0, 0);
+                return Vector2.zero;
 
             default:
                 if ((new Vector2(xAxis, yAxis)).magnitude > 0.1f)
                 {
                     return new Vector2(xAxis, yAxis);
                 }
-                return new Vector3(0, 0);
+                return Vector2.zero;
 
         }
     }

@@ -41,7 +41,7 @@ public class PauseMenu : MenuBase
                 Retry();
                 break;
             case 3:
-                LoadMainMenu(); ;
+                LoadMainMenu();
                 break;
             case 4:
                 Return();

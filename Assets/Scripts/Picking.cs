@@ -31,7 +31,7 @@ public class Picking : InputManager
     #region Variables
 
     //For pick object and throw
-    private Vector3 offset = new Vector3(0, 0, 0);
+    private Vector3 offset = Vector3.zero;
     private Throwing throwingScript;
     private ThrowingEffect throwingEffect;
     private TrajectoryProjection trajectory;
@@ -351,7 +351,7 @@ public class Picking : InputManager
     {
         // A zero offset means the object type gives none, so the object is stacked on the player:
         // half the player's height plus half the object's height above the player's centre.
-        if (offset == new Vector3(0, 0, 0))
+        if (offset == Vector3.zero)
         {
             newPosition = gameObject.transform.position
             + gameObject.transform.up * (gameObject.GetComponent<Renderer>().bounds.size.y / 2)

@@ -24,7 +24,7 @@ public class VaseActivator : MonoBehaviour {
         if (vase != null) {
             vase.SetActive(true);
             for (int i = 0; i < respawnParticlePrefabs.Length; i++) {
-                GameObject particle = (GameObject)Instantiate(respawnParticlePrefabs[i],
+                GameObject particle = Instantiate(respawnParticlePrefabs[i],
                     gameObject.transform);
                 // Each particle keeps its prefab's height but takes the vase's horizontal
                 // position.

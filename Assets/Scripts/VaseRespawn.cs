@@ -29,7 +29,7 @@ public class VaseRespawn : MonoBehaviour {
 
         // The copy is made in Start, so it clones this object's current state, including this
         // VaseRespawn component.
-        this.vaseCopy = (GameObject)Instantiate(this.gameObject,
+        this.vaseCopy = Instantiate(this.gameObject,
             emptyContainer.transform);
         this.vaseCopy.transform.position = this.gameObject.transform.position;
         // The copy stays hidden until VaseActivator turns it on.
