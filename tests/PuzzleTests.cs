@@ -86,7 +86,7 @@ public class PuzzleTests : LevelPlay
         Run("");
         p1.transform.position = new Vector3(21, 1.05f, 0);
         p2.transform.position = new Vector3(21, 1.05f, -2);
-        Get<MovingPlatform>("Moving Platform").SetActivisionState(true);
+        Get<MovingPlatform>("Moving Platform").SetActivationState(true);
         Run("105");
         Transform platform = Find("Moving Platform").transform;
         Assert.Equal(23, platform.position.x, 2);

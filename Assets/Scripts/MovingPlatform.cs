@@ -50,7 +50,7 @@ public class MovingPlatform : MonoBehaviour
     {
         // Exact vector comparison, so arrival is only noticed once the position matches one
         // endpoint precisely.
-        bool isEqual = (
+        bool isAtEndpoint = (
             gameObject.transform.position == originalPosition ||
             gameObject.transform.position == originalPosition + movementVector ||
             gameObject.transform.localPosition == newPosition);
@@ -68,7 +68,7 @@ public class MovingPlatform : MonoBehaviour
 
         // Each frame at an endpoint after arrival schedules MoveAgain again; MoveAgain cancels the
         // pending copies when it runs.
-        if (isEqual && hasArrived)
+        if (isAtEndpoint && hasArrived)
         {
             timer = 0;
             Invoke("MoveAgain", stayTime);
@@ -94,7 +94,7 @@ public class MovingPlatform : MonoBehaviour
         }
     }
 
-    public void SetActivisionState(bool newState)
+    public void SetActivationState(bool newState)
     {
         isActive = newState;
     }

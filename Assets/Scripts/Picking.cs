@@ -153,13 +153,13 @@ public class Picking : InputManager
         // the throw direction.
         Vector3 velocity = gameObject.transform.forward * throwingSpeed + gameObject.transform.up * throwingHeight;
         Vector3 oldPosition;
-        Vector3 newPos;
+        Vector3 simulatedVelocity;
         Vector3 predictPos = Vector3.zero;
         Vector3 impactFaceNormal = Vector3.up;
         Vector3 impactPoint = Vector3.zero;
 
         // Fixed simulation step of 0.05 seconds, independent of showTime, which is never read.
-        float logic = 0.05f;
+        float timeStep = 0.05f;
 
         // Three passes: the start, 0.4 above it, then 0.4 below it (+0.4 then -0.8), so the
         // preview covers the top and bottom of the held object.
@@ -171,23 +171,23 @@ public class Picking : InputManager
                     position += new Vector3(0, 0.4f, 0);
                     break;
                 case 2:
-                    position += new Vector3(0, -(0.8f), 0);
+                    position += new Vector3(0, -0.8f, 0);
                     break;
             }
 
             // Each pass restarts from the launch velocity and its own start point, with no hit.
             hitObject = null;
-            newPos = velocity;
+            simulatedVelocity = velocity;
             oldPosition = Vector3.zero;
             predictPos = position;
             // Stops once the path drops below y = 0 or something is hit.
-            while ((predictPos.y) >= 0 && hitObject == null)
+            while (predictPos.y >= 0 && hitObject == null)
             {
                 // Gravity is applied before moving, e.g. with height 5 the first step moves up (5
                 // - 0.49) * 0.05, about 0.23.
-                newPos.y = newPos.y + gravity * logic;
+                simulatedVelocity.y = simulatedVelocity.y + gravity * timeStep;
                 oldPosition = predictPos;
-                predictPos = predictPos + (newPos * logic);
+                predictPos = predictPos + (simulatedVelocity * timeStep);
 
                 if (Physics.Linecast(oldPosition, predictPos, out hit))
                 {
@@ -481,34 +481,33 @@ public class Picking : InputManager
     {
         Vector3 playerPosition = gameObject.transform.position;
         RaycastHit hit;
-        Vector3 rayDirection;
+        Vector3 rayEnd;
 
         switch (round)
         {
             case 0:
-                // Here rayDirection is an end point, not a direction.
-                rayDirection = (playerPosition + gameObject.transform.forward * range) + new Vector3(0, -0.3f, 0);
+                rayEnd = (playerPosition + gameObject.transform.forward * range) + new Vector3(0, -0.3f, 0);
                 break;
             case 1:
                 //50° Deviation
-                rayDirection = (playerPosition + (Quaternion.Euler(0, -25, 0) * gameObject.transform.forward) * range);
+                rayEnd = (playerPosition + (Quaternion.Euler(0, -25, 0) * gameObject.transform.forward) * range);
                 break;
             case 2:
-                rayDirection = (playerPosition + (Quaternion.Euler(0, 25, 0) * gameObject.transform.forward) * range);
+                rayEnd = (playerPosition + (Quaternion.Euler(0, 25, 0) * gameObject.transform.forward) * range);
                 break;
             case 3:
                 //30° Deviation
-                rayDirection = (playerPosition + (Quaternion.Euler(0, -15, 0) * gameObject.transform.forward) * range);
+                rayEnd = (playerPosition + (Quaternion.Euler(0, -15, 0) * gameObject.transform.forward) * range);
                 break;
             case 4:
-                rayDirection = (playerPosition + (Quaternion.Euler(0, 15, 0) * gameObject.transform.forward) * range);
+                rayEnd = (playerPosition + (Quaternion.Euler(0, 15, 0) * gameObject.transform.forward) * range);
                 break;
             default:
-                rayDirection = playerPosition + gameObject.transform.forward * range;
+                rayEnd = playerPosition + gameObject.transform.forward * range;
                 break;
         }
 
-        if (Physics.Linecast(playerPosition, rayDirection, out hit))
+        if (Physics.Linecast(playerPosition, rayEnd, out hit))
         {
             return hit.collider.gameObject;
         }

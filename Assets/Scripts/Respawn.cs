@@ -323,11 +323,11 @@ public class Respawn : MonoBehaviour
         }
 
         RaycastHit hit;
-        Vector3 subVectors = startingPosition;
-        subVectors.x = subVectors.x + newOffset.x;
-        subVectors.z = subVectors.z + newOffset.z;
+        Vector3 lineStart = startingPosition;
+        lineStart.x = lineStart.x + newOffset.x;
+        lineStart.z = lineStart.z + newOffset.z;
 
-        if (Physics.Linecast(subVectors, startingPosition + newOffset, out hit))
+        if (Physics.Linecast(lineStart, startingPosition + newOffset, out hit))
         {
             if (hit.collider.gameObject.GetComponent<BoxCollider>() != null && hit.collider.gameObject.GetComponent<KillZone>() == null)
             {

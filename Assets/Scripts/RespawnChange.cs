@@ -23,9 +23,9 @@ public class RespawnChange : MonoBehaviour
                 respawn.SpawnPoints[1] = spawnPoints[1];
 
 
-            Health PlayerHeath = other.GetComponent<Health>();
-            if (PlayerHeath != null)
-                PlayerHeath.Hp = PlayerHeath.MaxHp;
+            Health playerHealth = other.GetComponent<Health>();
+            if (playerHealth != null)
+                playerHealth.Hp = playerHealth.MaxHp;
 
         }
     }

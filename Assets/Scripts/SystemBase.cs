@@ -118,7 +118,7 @@ public class SystemBase : MonoBehaviour
         // Bewegung aktivieren
         if(effectedObjects[index].GetComponent<MovingPlatform>() != null)
         {
-            effectedObjects[index].GetComponent<MovingPlatform>().SetActivisionState(animationBool);
+            effectedObjects[index].GetComponent<MovingPlatform>().SetActivationState(animationBool);
         }
 
         // Rekursion
@@ -153,7 +153,7 @@ public class SystemBase : MonoBehaviour
                 
                 if (effectedObjects[i].GetComponent<MovingPlatform>() != null)
             {
-                effectedObjects[i].GetComponent<MovingPlatform>().SetActivisionState((!animationBool));
+                effectedObjects[i].GetComponent<MovingPlatform>().SetActivationState(!animationBool);
             }
         }
 
