@@ -327,8 +327,7 @@ public class Movement : InputManager
         if (body != null)
         {
             // Keeps vertical velocity so gravity still applies.
-            Vector3 stoppedVelocity = new Vector3(0, body.velocity.y, 0);
-            body.velocity = stoppedVelocity;
+            body.velocity = new Vector3(0, body.velocity.y, 0);
         }
     }
 
